@@ -11,6 +11,8 @@ public class InAnaliticaController : MonoBehaviour
 {
     public int AppID;
     public int VersionCode = 1;
+    // Address of the tracking server the URL is built from.
+    public string servidor = "https://analytics.example";
 
     // Start is called before the first frame update
     void Start()
@@ -56,7 +58,7 @@ public class InAnaliticaController : MonoBehaviour
         AndroidJavaClass secure = new AndroidJavaClass("android.provider.Settings$Secure");
         devicaid = secure.CallStatic<string>("getString", context, "android_id");
 
-        string url = "https://analytics.example/analytic-recieve?"
+        string url = servidor + "/analytic-recieve?"
                 + "i=" + AppID + "&n=" + nombre + "&p=" + so + "&c=" + pais + "&l=" + lenguaje + "&d=" + devicaid + "&v=" + VersionCode;
 
         Debug.Log("aaa: url: " + url);
