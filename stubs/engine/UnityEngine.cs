@@ -80,7 +80,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
         internal Component CopyTo(GameObject owner)
@@ -156,7 +156,6 @@ namespace UnityEngine
     {
         private readonly Task task;
         internal AsyncOperation(Task task) => this.task = task;
-        public bool isDone => task.IsCompleted;
         internal bool Done() => task.Wait(TimeSpan.FromSeconds(Engine.Step));
     }
 
@@ -241,8 +240,7 @@ namespace UnityEngine
         /// <summary>Takes an object out of the scene, as an asset that Instantiate copies.</summary>
         public static GameObject Prefab(GameObject g)
         {
-            objects.Remove(g);
-            foreach (Transform child in g.transform.children) Prefab(child.gameObject);
+            Remove(g);
             return g;
         }
 
@@ -303,7 +301,13 @@ namespace UnityEngine
         private static void DestroyNow(GameObject g)
         {
             if (g.activeInHierarchy) Disable(g);
-            Prefab(g);
+            Remove(g);
+        }
+
+        private static void Remove(GameObject g)
+        {
+            objects.Remove(g);
+            foreach (Transform child in g.transform.children) Remove(child.gameObject);
         }
 
         private static List<MonoBehaviour> Live() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
@@ -431,10 +435,7 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
     }
 
-    public struct Color
-    {
-        public float r, g, b, a;
-    }
+    public struct Color { }
 
     public struct Rect
     {
