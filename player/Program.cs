@@ -54,7 +54,7 @@ public static class Player
                 Engine.Pause(w[0] == "pause");
                 break;
             case "show":
-                foreach (GameObject g in Engine.objects.Where(g => w.Length == 1 || g.name == line.Trim()[5..])) Console.WriteLine(Describe(g));
+                foreach (GameObject g in Engine.objects.Where(g => w.Length == 1 || g.name == string.Join(" ", w.Skip(1)))) Console.WriteLine(Describe(g));
                 return;
             case "prefs":
                 if (File.Exists(PlayerPrefs.file)) Console.Write(File.ReadAllText(PlayerPrefs.file));
