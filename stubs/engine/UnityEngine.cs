@@ -20,7 +20,7 @@ namespace UnityEngine
             return clone;
         }
 
-        public static void Destroy(Object obj, float t = 0f) => Engine.doomed.Add((Engine.time + t, (GameObject)obj));
+        public static void Destroy(Object obj, float t = 0f) => Engine.Later(t, () => Engine.DestroyNow((GameObject)obj));
     }
 
     public sealed class GameObject : Object
@@ -172,7 +172,6 @@ namespace UnityEngine
         internal static long frame;
         internal static double time;
         internal static string sceneName = "", next;
-        internal static readonly List<(double at, GameObject obj)> doomed = new List<(double, GameObject)>();
         private static readonly List<(double at, Action act)> later = new List<(double, Action)>();
         private static readonly List<Routine> routines = new List<Routine>();
         private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
@@ -188,7 +187,7 @@ namespace UnityEngine
         /// <summary>A fresh start of the program: no scene, no pending work, sound on, PlayerPrefs read anew.</summary>
         public static void Reset()
         {
-            objects.Clear(); routines.Clear(); doomed.Clear(); later.Clear(); keys.Clear();
+            objects.Clear(); routines.Clear(); later.Clear(); keys.Clear();
             quit = false;
             next = null;
             AudioListener.volume = 1f;
@@ -198,7 +197,7 @@ namespace UnityEngine
         public static void Load(string path)
         {
             foreach (GameObject g in objects.Where(g => g.transform.parent == null && g.activeInHierarchy).ToArray()) Disable(g);
-            objects.Clear(); routines.Clear(); doomed.Clear();
+            objects.Clear(); routines.Clear();
             sceneName = Path.GetFileNameWithoutExtension(path);
             scenes[path]();
         }
@@ -214,7 +213,6 @@ namespace UnityEngine
             foreach (Routine r in routines.ToArray())
                 if (routines.Contains(r) && r.frame < frame && (r.body.Current is AsyncOperation op ? op.Done() : time + 1e-6 >= r.until)) Advance(r);
             foreach (var l in later.Where(l => time + 1e-6 >= l.at).ToArray()) { later.Remove(l); l.act(); }
-            foreach (var d in doomed.Where(d => time + 1e-6 >= d.at).ToArray()) { doomed.Remove(d); DestroyNow(d.obj); }
             keys.Clear();
             if (next == null) return false;
             string path = next;
@@ -298,8 +296,10 @@ namespace UnityEngine
             foreach (Transform child in g.transform.children) if (child.gameObject.active) Disable(child.gameObject);
         }
 
-        private static void DestroyNow(GameObject g)
+        /// <summary>An object of a scene already unloaded is gone already.</summary>
+        internal static void DestroyNow(GameObject g)
         {
+            if (!objects.Contains(g)) return;
             if (g.activeInHierarchy) Disable(g);
             Remove(g);
         }
