@@ -33,10 +33,10 @@ namespace UnityEngine.Networking
                 isHttpError = (int)reply.StatusCode >= 400;
                 if (isHttpError) error = "HTTP/1.1 " + (int)reply.StatusCode + " " + reply.ReasonPhrase;
             }
-            catch (HttpRequestException e)
+            catch (Exception e)
             {
                 isNetworkError = true;
-                error = e.HttpRequestError == HttpRequestError.NameResolutionError ? "Cannot resolve destination host" : "Cannot connect to destination host";
+                error = e is HttpRequestException { HttpRequestError: HttpRequestError.NameResolutionError } ? "Cannot resolve destination host" : "Cannot connect to destination host";
             }
         }
     }
