@@ -39,7 +39,10 @@ public static class Player
                 Click(w[1], w.Length > 2 ? w[2] : null);
                 break;
             case "key":
-                Engine.keys.Add(Enum.Parse<KeyCode>(w[1]));
+                KeyCode key = Enum.Parse<KeyCode>(w[1]);
+                Engine.keys.Add(key);
+                Engine.down.Add(key);
+                Engine.Later(w.Length > 2 ? float.Parse(w[2], CultureInfo.InvariantCulture) : Engine.Step, () => Engine.keys.Remove(key));
                 break;
             case "wait":
                 for (int i = (int)Math.Round(float.Parse(w[1], CultureInfo.InvariantCulture) / Engine.Step); i > 1; i--) Engine.Frame();

@@ -93,7 +93,8 @@ public class CanyonControllerNiveles : MonoBehaviour
     public Text textoAvisoAzul;
 
     /// <summary>
-    /// Blocks taps from advancing estado between a shot and the end of the reload delay.
+    /// Blocks taps from advancing estado from a shot to the end of its reload delay, and from red's
+    /// reload to the end of blue's turn.
     /// </summary>
     private bool clickpausa = false;
 
@@ -627,10 +628,11 @@ public class CanyonControllerNiveles : MonoBehaviour
 
     /// <summary>
     /// Delays handing the turn to blue, which lets red's warning and blue's view appear before
-    /// blue's shot in Update.
+    /// blue's shot in Update; red's taps are blocked meanwhile.
     /// </summary>
     IEnumerator FaseAzul()
     {
+        clickpausa = true;
         yield return new WaitForSeconds(1f);
         turnoRojo = false;
         turnoAzul = true;

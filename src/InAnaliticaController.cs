@@ -57,6 +57,10 @@ public class InAnaliticaController : MonoBehaviour
         AndroidJavaObject context = currentActivity.Call<AndroidJavaObject>("getContentResolver");
         AndroidJavaClass secure = new AndroidJavaClass("android.provider.Settings$Secure");
         devicaid = secure.CallStatic<string>("getString", context, "android_id");
+        secure.Dispose();
+        context.Dispose();
+        currentActivity.Dispose();
+        u.Dispose();
 
         string url = servidor + "/analytic-recieve?"
                 + "i=" + AppID + "&n=" + nombre + "&p=" + so + "&c=" + pais + "&l=" + lenguaje + "&d=" + devicaid + "&v=" + VersionCode;
@@ -80,6 +84,7 @@ public class InAnaliticaController : MonoBehaviour
 
             }
         }
+        myWr.Dispose();
     }
 
 
@@ -99,7 +104,7 @@ public class InAnaliticaController : MonoBehaviour
             case SystemLanguage.Afrikaans: currentLanguageIn2LetterIsoCode = "AF"; break;
             case SystemLanguage.Arabic: currentLanguageIn2LetterIsoCode = "AR"; break;
             case SystemLanguage.Basque: currentLanguageIn2LetterIsoCode = "EU"; break;
-            case SystemLanguage.Belarusian: currentLanguageIn2LetterIsoCode = "BY"; break;
+            case SystemLanguage.Belarusian: currentLanguageIn2LetterIsoCode = "BE"; break;
             case SystemLanguage.Bulgarian: currentLanguageIn2LetterIsoCode = "BG"; break;
             case SystemLanguage.Catalan: currentLanguageIn2LetterIsoCode = "CA"; break;
             case SystemLanguage.Chinese: currentLanguageIn2LetterIsoCode = "ZH"; break;

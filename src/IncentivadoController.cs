@@ -3,8 +3,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Loads and shows the rewarded video; the ad object is a shared singleton, so handlers add up on
-/// every load.
+/// Loads and shows the rewarded video; the ad object is a shared singleton, so this component's
+/// handlers are taken off it before each load and when the component is destroyed.
 /// </summary>
 public class IncentivadoController : MonoBehaviour
 {
@@ -18,14 +18,15 @@ public class IncentivadoController : MonoBehaviour
     }
 
     /// <summary>
-    /// Each call adds another set of handlers to the singleton, so after n loads each event runs
-    /// its handler n times.
+    /// Takes this component's handlers off before adding them, so after any number of loads each
+    /// event runs its handler once.
     /// </summary>
     void cargarIncentivado()
     {
         Debug.Log("aaa: cargarIncentivado();");
         rewardBasedVideo = RewardBasedVideoAd.Instance;
         string videoAdUnitId = AdmobController.INCENTIVADO_ANDROID;
+        quitarManejadores();
         rewardBasedVideo.OnAdLoaded += HandleRewardBasedVideoLoaded;
         rewardBasedVideo.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;
         rewardBasedVideo.OnAdOpening += HandleRewardBasedVideoOpened;
@@ -36,6 +37,22 @@ public class IncentivadoController : MonoBehaviour
         AdRequest request = new AdRequest.Builder().Build();
         rewardBasedVideo.LoadAd(request, videoAdUnitId);
         actualizarEstado();
+    }
+
+    void OnDestroy()
+    {
+        quitarManejadores();
+    }
+
+    void quitarManejadores()
+    {
+        rewardBasedVideo.OnAdLoaded -= HandleRewardBasedVideoLoaded;
+        rewardBasedVideo.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad;
+        rewardBasedVideo.OnAdOpening -= HandleRewardBasedVideoOpened;
+        rewardBasedVideo.OnAdStarted -= HandleRewardBasedVideoStarted;
+        rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+        rewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoClosed;
+        rewardBasedVideo.OnAdLeavingApplication -= HandleRewardBasedVideoLeftApplication;
     }
 
     private void HandleRewardBasedVideoLoaded(object sender, EventArgs args)

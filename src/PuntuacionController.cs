@@ -194,7 +194,7 @@ public class PuntuacionController : MonoBehaviour
         PlayerPrefs.SetInt("puntosRojo", puntuacionRojo);
 
         //comprobamos si se ha alcanzado la cantidad de bloques necesarios para activar panelFinPartida
-        if (puntuacionRojo >= PlayerPrefs.GetInt("numBloques", 1))
+        if (puntuacionRojo >= PlayerPrefs.GetInt("numBloques", 1) && !finPartida)
         {
             StartCoroutine(mostrarPanelFin());  
 
@@ -216,7 +216,7 @@ public class PuntuacionController : MonoBehaviour
         PlayerPrefs.SetInt("puntosAzul", puntuacionAzul);
 
         //comprobamos si se ha alcanzado la cantidad de bloques necesarios para activar panelFinPartida
-        if (puntuacionAzul >= PlayerPrefs.GetInt("numBloques",1))
+        if (puntuacionAzul >= PlayerPrefs.GetInt("numBloques",1) && !finPartida)
         {
             //en la escena de niveles se activa el panel de partida perdida en lugar de panelFinPartida
 
@@ -246,8 +246,8 @@ public class PuntuacionController : MonoBehaviour
         // Locks the home button so the pause panel cannot cover the end screen.
         finPartida = true;
 
-        //si el nivel actual es el mayor nunca completado con victoria, guardamos en totalNivel valor+1
-        if ((nivelActual + 1) > nivelTotal)
+        //en la escena de niveles, si el nivel actual es el mayor nunca completado con victoria, guardamos en totalNivel valor+1
+        if ((nivelActual + 1) > nivelTotal && SceneManager.GetActiveScene().name == "Nivel1")
         {
             Debug.Log("se cumple el if y nivel total es: " + (nivelActual + 1));
             if (nivelActual + 1 < 25)

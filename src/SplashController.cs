@@ -42,7 +42,7 @@ public class SplashController : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             // Escape closes the level panel if it is open; otherwise it quits the app.
             if (panelNiveles.activeSelf)

@@ -49,7 +49,7 @@ public class choqueCastillo : MonoBehaviour
             camChoque.transform.Translate(0f, 2f, 0f);
             camChoque.SetActive(true);
 
-            StartCoroutine(adiosCamChoque());
+            PuntuacionController.Instance.StartCoroutine(adiosCamChoque());
 
             //desactivamos cajas de colisionador
             choque1.SetActive(false);
@@ -71,7 +71,7 @@ public class choqueCastillo : MonoBehaviour
             camChoque.transform.Translate(0f, 2f, 0f);
             camChoque.SetActive(true);
 
-            StartCoroutine(adiosCamChoque());
+            PuntuacionController.Instance.StartCoroutine(adiosCamChoque());
 
             //desactivamos cajas de colisionador
             choque1.SetActive(false);
@@ -80,6 +80,10 @@ public class choqueCastillo : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Run by the scene's PuntuacionController, since the trigger that starts it is switched off
+    /// at once, which would stop its own coroutines.
+    /// </summary>
     IEnumerator adiosCamChoque()
     {
         yield return new WaitForSeconds(3f);

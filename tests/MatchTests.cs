@@ -49,7 +49,10 @@ public class MatchTests : Partida
     {
         Nivel(1);
         Dispara("CanyonControllerNiveles");
-        Run("wait 6.1");
+        // Taps in the second before blue's turn fire nothing.
+        Run("wait 5");
+        Dispara("CanyonControllerNiveles");
+        Run("wait 0.5");
         Vector3 angulos = Obj("canyonAzul1").transform.eulerAngles;
         Assert.InRange(Grados(angulos.x), -30.01f, -4.99f);
         Assert.InRange(angulos.y, 165.99f, 194.01f);
@@ -161,6 +164,18 @@ public class MatchTests : Partida
         Run("wait 2.5");
         Assert.True(On("panelFinPartida"));
         Assert.False(On("panelFinPartidaPerdida"));
+        Assert.Equal(1, PlayerPrefs.GetInt("nivelTotal"));
+
+        // A block that lands on the step of the winning one, either side's, ends nothing more.
+        foreach (string[] orden in new[] { new[] { "bloqueAzul", "bloqueRojo" }, new[] { "bloqueRojo", "bloqueAzul" } })
+        {
+            Nivel(1);
+            Derriba("bloqueAzul", 9);
+            Derriba("bloqueRojo", 9);
+            foreach (string bloque in orden) Engine.Contact(Obj(bloque + "10"), Obj("suelo"), false);
+            Run("wait 2.5");
+            Assert.NotEqual(On("panelFinPartida"), On("panelFinPartidaPerdida"));
+        }
     }
 
     [Fact]
@@ -211,8 +226,10 @@ public class MatchTests : Partida
         Assert.True(On("camChoque"));
         Assert.InRange(Obj("camChoque").transform.position.z - Obj("bola(Clone)").transform.position.z, -3f, -2f);
         Assert.False(On("choque1") || On("choque2") || On("choque3"));
+        Run("wait 3");
+        Assert.False(On("camChoque"));
 
-        Run("wait 6.1", "enter choque2 bolaAzul(Clone)");
+        Run("wait 3.1", "enter choque2 bolaAzul(Clone)");
         Assert.InRange(Obj("camChoque").transform.position.z - Obj("bolaAzul(Clone)").transform.position.z, 2f, 3f);
         Assert.False(On("choque1") || On("choque2") || On("choque3"));
     }

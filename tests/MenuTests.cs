@@ -45,7 +45,7 @@ public class MenuTests : Partida
         Run("click SplashController.atrasPulsado");
         Assert.False(On("panelNiveles"));
 
-        Run("click SplashController.panelNivelesPulsado", "key Escape");
+        Run("click SplashController.panelNivelesPulsado", "key Escape 0.1", "wait 0.1");
         Assert.False(On("panelNiveles"));
         Assert.False(Engine.quit);
         Run("key Escape");

@@ -44,13 +44,16 @@ public class ServicesTests : Partida
         Run("click IncentivadoController.mostrarVídeoIncentivado");
         Assert.Equal(1, Veces("ad: rewarded video shown"));
         Assert.False(RewardBasedVideoAd.Instance.IsLoaded());
-        // Every handler set subscribed to the singleton, this scene's and earlier ones', reloads.
+        // The singleton outlives a start of the player, so controllers of earlier tests' starts
+        // are on it too; each one reloads.
         int premios = Veces("aaa: HandleRewardBasedVideoRewarded event received for 1 reward");
         Assert.InRange(premios, 1, 99);
         Assert.Equal(premios + Veces("aaa: HandleRewardBasedVideoClosed event received"), Veces("aaa: cargarIncentivado();") - cargas);
         Run("click IncentivadoController.mostrarVídeoIncentivado", "wait 1");
         Assert.Equal(1, Veces("ad: rewarded video shown"));
         Assert.True(RewardBasedVideoAd.Instance.IsLoaded());
+        Run("click IncentivadoController.mostrarVídeoIncentivado");
+        Assert.Equal(2 * premios, Veces("aaa: HandleRewardBasedVideoRewarded event received for 1 reward"));
     }
 
     [Fact]

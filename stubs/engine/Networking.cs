@@ -24,6 +24,8 @@ namespace UnityEngine.Networking
 
         public AsyncOperation SendWebRequest() => new AsyncOperation(Send());
 
+        public void Dispose() { }
+
         private async Task Send()
         {
             try

@@ -167,7 +167,8 @@ namespace UnityEngine
         public const float Step = 0.02f;
         public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         public static readonly List<GameObject> objects = new List<GameObject>();
-        public static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+        /// <summary>The keys held down, and those pressed on this frame.</summary>
+        public static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         public static bool quit;
         internal static long frame;
         internal static double time;
@@ -187,7 +188,7 @@ namespace UnityEngine
         /// <summary>A fresh start of the program: no scene, no pending work, sound on, PlayerPrefs read anew.</summary>
         public static void Reset()
         {
-            objects.Clear(); routines.Clear(); later.Clear(); keys.Clear();
+            objects.Clear(); routines.Clear(); later.Clear(); keys.Clear(); down.Clear();
             quit = false;
             next = null;
             AudioListener.volume = 1f;
@@ -197,6 +198,7 @@ namespace UnityEngine
         public static void Load(string path)
         {
             foreach (GameObject g in objects.Where(g => g.transform.parent == null && g.activeInHierarchy).ToArray()) Disable(g);
+            foreach (MonoBehaviour b in objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.awoken).ToArray()) Send(b, "OnDestroy");
             objects.Clear(); routines.Clear();
             sceneName = Path.GetFileNameWithoutExtension(path);
             scenes[path]();
@@ -213,7 +215,7 @@ namespace UnityEngine
             foreach (Routine r in routines.ToArray())
                 if (routines.Contains(r) && r.frame < frame && (r.body.Current is AsyncOperation op ? op.Done() : time + 1e-6 >= r.until)) Advance(r);
             foreach (var l in later.Where(l => time + 1e-6 >= l.at).ToArray()) { later.Remove(l); l.act(); }
-            keys.Clear();
+            down.Clear();
             if (next == null) return false;
             string path = next;
             next = null;
@@ -324,6 +326,7 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKey(KeyCode key) => Engine.keys.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => Engine.down.Contains(key);
     }
 
     public static class Application
