@@ -481,16 +481,16 @@ public class CanyonControllerNiveles : MonoBehaviour
 
                     //disparo desde direccion contraria con angulos aleatorios dentro del rango del nivel
 
-                    float pos_horizontal_azul_n = Random.Range(-25f - rangoX / 2, -10f + rangoX / 2);
+                    float pos_vertical_azul_n = Random.Range(-25f - rangoX / 2, -10f + rangoX / 2);
                     // Blue's yaw is centred on 180 so it faces red. For rangoY 14 the range is 166
                     // to 194.
-                    float pos_vertical_azul_n = Random.Range(180f - rangoY, 180f + rangoY);
+                    float pos_horizontal_azul_n = Random.Range(180f - rangoY, 180f + rangoY);
 
                     //desactivamos cam del choque
                     camChoque.SetActive(false);
 
                     //colocamos canon en pos aleatoria
-                    canyonAzul1.gameObject.transform.localEulerAngles = new Vector3(pos_horizontal_azul_n, pos_vertical_azul_n, 0);
+                    canyonAzul1.gameObject.transform.localEulerAngles = new Vector3(pos_vertical_azul_n, pos_horizontal_azul_n, 0);
 
                     choque1.SetActive(true);
                     choque2.SetActive(true);
@@ -686,14 +686,14 @@ public class CanyonControllerNiveles : MonoBehaviour
     }
 
         /// <summary>
-        /// Mirror of ganaRojo. The array names are swapped: bloquesAzul holds the red blocks, which
-        /// are the ones blown apart here.
+        /// Mirror of ganaRojo: the red blocks are blown apart here, and the blue ones only lose their
+        /// tag.
         /// </summary>
         public void ganaAzul()
         {
 
-            GameObject[] bloquesAzul = GameObject.FindGameObjectsWithTag("bloqueRojo");
-            GameObject[] bloquesRojo = GameObject.FindGameObjectsWithTag("bloqueAzul");
+            GameObject[] bloquesRojo = GameObject.FindGameObjectsWithTag("bloqueRojo");
+            GameObject[] bloquesAzul = GameObject.FindGameObjectsWithTag("bloqueAzul");
 
             camExplosionRojo.SetActive(true);
             BoomCastillo.Play();
@@ -704,22 +704,22 @@ public class CanyonControllerNiveles : MonoBehaviour
             //SE LE DA FUERZA A ESAS BOLAS CENTRADAS EN LA POSEXPLOSIONROJO, PARA VISUALMENTE SIMULE UN FOGONAZO
             //SE LE DA UNA ROTACION RANDOM PARA QUE ESTEN BIEN VARIADAS EN ANGULOS
 
-            foreach (GameObject bloqueAzul in bloquesAzul)
+            foreach (GameObject bloqueRojo in bloquesRojo)
             {
-                bloqueAzul.gameObject.transform.rotation = Random.rotation;
-                bloqueAzul.gameObject.transform.position = posExplosionRojo.transform.position;
-                bloqueAzul.gameObject.GetComponent<Rigidbody>().AddExplosionForce(100f, bloqueAzul.gameObject.transform.position, 20f, 3f);
+                bloqueRojo.gameObject.transform.rotation = Random.rotation;
+                bloqueRojo.gameObject.transform.position = posExplosionRojo.transform.position;
+                bloqueRojo.gameObject.GetComponent<Rigidbody>().AddExplosionForce(100f, bloqueRojo.gameObject.transform.position, 20f, 3f);
 
 
-                bloqueAzul.tag = "Untagged";
+                bloqueRojo.tag = "Untagged";
 
 
             }
 
-            foreach (GameObject bloqueRojo in bloquesRojo)
+            foreach (GameObject bloqueAzul in bloquesAzul)
             {
 
-                bloqueRojo.tag = "Untagged";
+                bloqueAzul.tag = "Untagged";
 
 
             }
