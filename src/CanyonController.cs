@@ -125,19 +125,19 @@ public class CanyonController : MonoBehaviour
 				}
 				else if (estado == 2) //Se mueve barra de fuerza
 				{
-					// tmp runs 0 to 40 and back; the bar tracks tmp, while power peaks at 20 in
-					// the middle, e.g. tmp 30 gives power 10.
-					float tmp = Mathf.PingPong(Time.time * 40, 40);
-					float width = tmp * barraTotal.GetComponent<RectTransform>().rect.width / 40;
+					// displacement runs 0 to 40 and back; the bar tracks it, while power peaks at 20
+					// in the middle, e.g. displacement 30 gives power 10.
+					float displacement = Mathf.PingPong(Time.time * 40, 40);
+					float width = displacement * barraTotal.GetComponent<RectTransform>().rect.width / 40;
 					barraPoder.GetComponent<RectTransform>().anchoredPosition = new Vector2(barraStart.GetComponent<RectTransform>().anchoredPosition.x + width, barraPoder.GetComponent<RectTransform>().anchoredPosition.y);
 
-					if (tmp > 20)
+					if (displacement > 20)
 					{
-						power = 20 - (tmp - 20);
+						power = 20 - (displacement - 20);
 					}
 					else
 					{
-						power = tmp;
+						power = displacement;
 					}
 				}
 				else if (estado == 3) //Se lanza la bala
@@ -172,17 +172,17 @@ public class CanyonController : MonoBehaviour
 				}
 				else if (estado == 2) //Se mueve barra de fuerza
 				{
-					float tmp = Mathf.PingPong(Time.time * 40, 40);
-					float width = tmp * barraTotal.GetComponent<RectTransform>().rect.width / 40;
+					float displacement = Mathf.PingPong(Time.time * 40, 40);
+					float width = displacement * barraTotal.GetComponent<RectTransform>().rect.width / 40;
 					barraPoder.GetComponent<RectTransform>().anchoredPosition = new Vector2(barraStart.GetComponent<RectTransform>().anchoredPosition.x + width, barraPoder.GetComponent<RectTransform>().anchoredPosition.y);
 
-					if (tmp > 20)
+					if (displacement > 20)
 					{
-						power = 20 - (tmp - 20);
+						power = 20 - (displacement - 20);
 					}
 					else
 					{
-						power = tmp;
+						power = displacement;
 					}
 				}
 				else if (estado == 3) //Se lanza la bala
