@@ -22,8 +22,7 @@ public class SplashController : MonoBehaviour
         if(PlayerPrefs.GetFloat("volume", 1f)==0f)
         {
             AudioListener.volume = 0f;
-            Sprite mySprite = Resources.Load<Sprite>("sound_off");
-            audio_button.image.overrideSprite = mySprite;
+            audio_button.image.overrideSprite = Resources.Load<Sprite>("sound_off");
         }
         nivelTotal = PlayerPrefs.GetInt("nivelTotal", 1);
         // Unlocks buttons 0 to nivelTotal-1. buttons must hold at least nivelTotal entries, which
@@ -31,7 +30,6 @@ public class SplashController : MonoBehaviour
         for(int i = 0; i < nivelTotal; i++)
         {
             buttons[i].interactable = true;
-            Color opacity = buttons[i].image.color;
         }
 
         Debug.Log("El nivel total en SPLASH es: " + nivelTotal);
@@ -94,8 +92,7 @@ public class SplashController : MonoBehaviour
         {
             AudioListener.volume = 0f;
 
-            Sprite mySprite = Resources.Load<Sprite>("sound_off");
-            audio_button.image.overrideSprite = mySprite;
+            audio_button.image.overrideSprite = Resources.Load<Sprite>("sound_off");
         }
 
         PlayerPrefs.SetFloat("volume", AudioListener.volume);
