@@ -19,8 +19,7 @@ public class InAnaliticaController : MonoBehaviour
     {
         // Sends only until the server confirms; a failed attempt retries on the next launch.
         if (!PlayerPrefs.HasKey("registrada") || PlayerPrefs.GetInt("registrada") <= 0) {
-            IEnumerator corrutina = nuevaInstalacion();
-            StartCoroutine(corrutina);
+            StartCoroutine(nuevaInstalacion());
         }
     }
 
@@ -37,13 +36,13 @@ public class InAnaliticaController : MonoBehaviour
         string pais = "00";
         string lenguaje = "00";
         // Random id only used if the Android lookup below fails to replace it.
-        string devicaid = "" + UnityEngine.Random.Range(0, 99999999);
+        string deviceid = "" + UnityEngine.Random.Range(0, 99999999);
 
         so = "Android";
 
         // Reads country and language from the Java default Locale, e.g. "ES" and "es".
-        using (AndroidJavaClass activityClass = new AndroidJavaClass("java.util.Locale")) {
-            using (AndroidJavaObject defaultLocale = activityClass.CallStatic<AndroidJavaObject>("getDefault"))
+        using (AndroidJavaClass localeClass = new AndroidJavaClass("java.util.Locale")) {
+            using (AndroidJavaObject defaultLocale = localeClass.CallStatic<AndroidJavaObject>("getDefault"))
             {
                 pais = defaultLocale.Call<string>("getCountry");
                 lenguaje = defaultLocale.Call<string>("getLanguage");
@@ -52,18 +51,18 @@ public class InAnaliticaController : MonoBehaviour
 
         // Reads Settings.Secure ANDROID_ID through the current activity's content resolver; this
         // code only runs on Android.
-        AndroidJavaClass u = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = u.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject context = currentActivity.Call<AndroidJavaObject>("getContentResolver");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver");
         AndroidJavaClass secure = new AndroidJavaClass("android.provider.Settings$Secure");
-        devicaid = secure.CallStatic<string>("getString", context, "android_id");
+        deviceid = secure.CallStatic<string>("getString", contentResolver, "android_id");
         secure.Dispose();
-        context.Dispose();
+        contentResolver.Dispose();
         currentActivity.Dispose();
-        u.Dispose();
+        unityPlayer.Dispose();
 
         string url = servidor + "/analytic-recieve?"
-                + "i=" + AppID + "&n=" + nombre + "&p=" + so + "&c=" + pais + "&l=" + lenguaje + "&d=" + devicaid + "&v=" + VersionCode;
+                + "i=" + AppID + "&n=" + nombre + "&p=" + so + "&c=" + pais + "&l=" + lenguaje + "&d=" + deviceid + "&v=" + VersionCode;
 
         Debug.Log("aaa: url: " + url);
 
